@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+public class PlayerAngle_Script : MonoBehaviour {
+    GameObject player;
+    Text thisText;
+    private void Start()
+    {
+        player = GameObject.FindWithTag("Player");
+        thisText = GetComponent<Text>();
+    }
+    private void Update()
+    {
+        float eulerAngles = player.transform.rotation.z;
+        thisText.text = eulerAngles.ToString("F2");
+    }
+}
