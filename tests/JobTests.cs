@@ -76,7 +76,7 @@ public class JobTests
         NewYork.Play(lean > 0 ? "right 1" : "left 1");
         Assert.InRange(Math.Abs(Math.Asin(lean) - Math.Asin(Lean)) * 360 / Math.PI, 2.19, 3.01);
         Balance(() => Where.z > z + 3);
-        Assert.True(NewYork.Sounds[1].isPlaying);
+        Assert.True(NewYork.Sounds[1].isPlaying && NewYork.Sounds[1].time > 0);
 
         // Leaning, it stays where it is, and the pushes lean it further.
         NewYork.Play(Lean > 0 ? "left 2" : "right 2");

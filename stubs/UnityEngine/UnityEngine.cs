@@ -310,8 +310,10 @@ class Routine
 public class AudioSource : Behaviour
 {
     public bool isPlaying;
+    float started;
 
-    public void Play() => isPlaying = true;
+    public float time => Time.time - started;
+    public void Play() { isPlaying = true; started = Time.time; }
     public void Stop() => isPlaying = false;
 }
 

@@ -20,7 +20,10 @@ public class Audio_Script : MonoBehaviour {
 
     public void Play_Sound_01_Audio()
     {
-        Sound_01.Play();
+        if (!Sound_01.isPlaying)
+        {
+            Sound_01.Play();
+        }
     }
 
     public void Play_Sound_02_Audio()
