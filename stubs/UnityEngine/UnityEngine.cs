@@ -313,7 +313,12 @@ public class AudioSource : Behaviour
     float started;
 
     public float time => Time.time - started;
-    public void Play() { isPlaying = true; started = Time.time; }
+    public void Play()
+    {
+        isPlaying = true;
+        started = Time.time;
+    }
+
     public void Stop() => isPlaying = false;
 }
 
