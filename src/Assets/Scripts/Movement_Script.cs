@@ -32,10 +32,9 @@ public class Movement_Script : MonoBehaviour {
     }
 
     void Update () {
-        float timeScale = Time.timeScale;
         GameObject player = GameObject.Find("Player");
         float playerRotAngle = player.transform.rotation.z;
-        if (timeScale == 1)
+        if (Time.timeScale == 1)
         {
             if (GameState == 1)
             {
