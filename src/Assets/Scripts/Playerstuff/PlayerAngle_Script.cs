@@ -12,7 +12,7 @@ public class PlayerAngle_Script : MonoBehaviour {
     }
     private void Update()
     {
-        float eulerAngles = player.transform.rotation.z;
-        thisText.text = eulerAngles.ToString("F2");
+        float playerRotAngle = player.transform.rotation.z;
+        thisText.text = playerRotAngle.ToString("F2");
     }
 }
