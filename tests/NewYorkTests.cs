@@ -1,15 +1,15 @@
-// The jobs of ../shared/JOBS.md, each played on the NewYork scene as the start lays it out.
+// The game played on the NewYork scene as the start lays it out.
 using System.Net;
 using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class JobTests
+public class NewYorkTests
 {
     static readonly int ProxyPort = FreePort();
 
-    public JobTests()
+    public NewYorkTests()
     {
         // CheckInternet's GET goes to a proxy on loopback, never outside this machine.
         HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + ProxyPort);
@@ -48,7 +48,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job1_TapStartsTheGame()
+    public void TapStartsTheGame()
     {
         NewYork.Play("tap");
         Assert.True(NewYork.Sounds[0].isPlaying && NewYork.Sounds[4].isPlaying);
@@ -57,7 +57,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job2_WalksForwardUntilTheRopeStartsTheAttacks()
+    public void WalksForwardUntilTheRopeStartsTheAttacks()
     {
         NewYork.Play("tap");
         NewYork.Play("wait 10");
@@ -68,7 +68,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job3_JoysticksTurnBackAndThePlayerWalksOnlyUpright()
+    public void JoysticksTurnBackAndThePlayerWalksOnlyUpright()
     {
         ReachRope();
         NewYork.Play("wait 20");
@@ -89,7 +89,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job4_LeaningTooFarFallsAndRestarts()
+    public void LeaningTooFarFallsAndRestarts()
     {
         ReachRope();
         NewYork.Status();
@@ -106,7 +106,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job5_RestAreaStopsUntilContinue()
+    public void RestAreaStopsUntilContinue()
     {
         StringWriter printed = Printed();
         ReachRope();
@@ -121,7 +121,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job6_ReachingTheGoalWinsAndRestarts()
+    public void ReachingTheGoalWinsAndRestarts()
     {
         ReachRope();
         List<string> shown = new();
@@ -143,7 +143,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job7_EscapePausesOnlyOnTheRope()
+    public void EscapePausesOnlyOnTheRope()
     {
         StringWriter printed = Printed();
         NewYork.Play("esc");
@@ -159,7 +159,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job8_CameraFollowsUntilThePlayerFalls()
+    public void CameraFollowsUntilThePlayerFalls()
     {
         Transform camera = GameObject.Find("Main Camera").transform;
         float offset = camera.position.z - Where.z;
@@ -172,7 +172,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job9_AngleTextShowsRotationZ()
+    public void AngleTextShowsRotationZ()
     {
         ReachRope();
         NewYork.Play("left 2");
@@ -183,7 +183,7 @@ public class JobTests
     [Theory]
     [InlineData("Birds", -1, 0)]
     [InlineData("Balloons", 0, 1)]
-    public void Job10And11_FlocksShowAndMoveUntilAnObstacleDestroysThem(string name, float toX, float toY)
+    public void FlocksShowAndMoveUntilAnObstacleDestroysThem(string name, float toX, float toY)
     {
         Transform flock = GameObject.Find(name).transform;
         Vector3 start = flock.position;
@@ -196,7 +196,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job12_PeopleNearbyWatchThePlayer()
+    public void PeopleNearbyWatchThePlayer()
     {
         AssertWatching(0);
         ReachRope();
@@ -218,7 +218,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job13_CheckInternetFollowsTheAnswerAndOutlivesSceneLoads()
+    public void CheckInternetFollowsTheAnswerAndOutlivesSceneLoads()
     {
         CheckInternet check = GameObject.Find("CheckInternet").GetComponent<CheckInternet>();
         TcpListener server = new(IPAddress.Loopback, ProxyPort);
