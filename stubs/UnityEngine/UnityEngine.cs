@@ -179,7 +179,7 @@ public class Component : Object
 public class Transform : Component
 {
     Vector3 place;
-    Transform up;
+    Transform parentTransform;
     readonly List<Transform> children = new();
     public Quaternion rotation = Quaternion.identity;
 
@@ -198,8 +198,8 @@ public class Transform : Component
 
     public Transform parent
     {
-        get => up;
-        set => (up = value).children.Add(this);
+        get => parentTransform;
+        set => (parentTransform = value).children.Add(this);
     }
 
     public int childCount => children.Count;
